@@ -3027,7 +3027,6 @@ namespace AlarmPanelNamespace
         private bool ProcessNewAdvisoryList()
         {
             bool blAlarm = false;
-            m_iTotalAlarms = 0;
 
             if (m_lstNewAdvisories.Count > 0)
             {

@@ -713,6 +713,7 @@ namespace AlarmPanelNamespace
             this.nudAlarmPanelNumber.Name = "nudAlarmPanelNumber";
             this.nudAlarmPanelNumber.Size = new System.Drawing.Size(58, 24);
             this.nudAlarmPanelNumber.TabIndex = 10;
+            this.nudAlarmPanelNumber.ValueChanged += new System.EventHandler(this.nudAlarmPanelNumber_ValueChanged);
             this.nudAlarmPanelNumber.Value = new decimal(new int[] {
             1,
             0,
