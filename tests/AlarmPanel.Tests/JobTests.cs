@@ -1,0 +1,289 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Drawing;
+using System.Windows.Forms;
+using Xunit;
+
+using AlarmPanelNamespace;
+using E2Json;
+
+/// <summary>
+/// One test for each of the panel's jobs, through the panel as its arguments start it.
+/// </summary>
+public class JobTests
+{
+	[Fact]
+	public void Start_ReadsPcdXmlAndTheArgumentsOverrideIt()
+	{
+		using (Rig rig = new Rig(false))
+		{
+			AlarmPanelConfig saved = new AlarmPanelConfig();
+			saved.strName = "Front Panel";
+			saved.strHost = "old-host";
+			saved.iPort = 1;
+			saved.unUnitNumber = 3;
+			saved.unE2PollRate = 2;
+			Assert.True(Utils.Serialize(rig.Dir + "pcd.xml", saved));
+
+			AlarmPanel panel = rig.Start("PASSCODE=1234");
+			rig.Tick();
+
+			AlarmPanelConfig c = panel.m_oAlarmPanelConfig;
+			Assert.Equal("127.0.0.1", c.strHost);
+			Assert.Equal(rig.Port, c.iPort);
+			Assert.Equal(1u, c.unUnitNumber);
+			Assert.Equal(1234u, c.unPasscode);
+			Assert.Equal(5, c.unE2PollRate);
+			Assert.Equal("Front Panel", Rig.Get<Label>(panel, "szPanelName").Text);
+			Assert.Equal(DateTime.Now.ToString("MM-dd-yy"), Rig.Get<Label>(panel, "szDate").Text);
+		}
+	}
+
+	[Fact]
+	public void Advisories_FilteredToTheStatusPointsAndPagedWithNextAndPrev()
+	{
+		using (Rig rig = new Rig(true, r => r.Prop("7015")["bin"] = "1"))
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 4, "the filtered list");
+			// 103's source is no status point and 106 is below the priority filter.
+			Assert.Equal(new uint[] { 101, 102, 104, 105 }, rig.Advisories().Select(a => a.m_iAdvisoryId));
+
+			rig.Poll();
+			Rig.Call(panel, "pbHome_Click", null, EventArgs.Empty);
+			Label stamp = Rig.Get<Label>(panel, "szAlmTimeStamp");
+			Label text = Rig.Get<Label>(panel, "szAlmString");
+			Assert.StartsWith("#1 of 4", stamp.Text);
+			Assert.Equal("Case Temp High", text.Text);
+
+			Rig.Call(panel, "pbNextAlarm_Click", null, EventArgs.Empty);
+			Assert.StartsWith("#2 of 4", stamp.Text);
+			Assert.Equal("Fan Proof Failure", text.Text);
+			Rig.Call(panel, "pbPrevAlarm_Click", null, EventArgs.Empty);
+			Assert.StartsWith("#1 of 4", stamp.Text);
+
+			Label active = Rig.Get<Label>(panel, "lblAlarmActive");
+			rig.Tick();
+			string strFirst = active.Text;
+			rig.Tick();
+			Assert.True(active.Visible);
+			Assert.Equal(new[] { "", "*Alarm*" }, new[] { strFirst, active.Text }.OrderBy(s => s));
+		}
+	}
+
+	[Fact]
+	public void Snooze_CountsDownFromTheDelayAndEndsWithTheAlarm()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => Rig.Get<bool>(panel, "m_blAlarmActive"), "an active alarm");
+			rig.Tick();
+			Assert.True(Rig.Get<PictureBox>(panel, "pbSnoozeButton").Visible);
+			Assert.NotNull(Rig.Get<System.Threading.Thread>(panel, "m_tBuzzer"));
+
+			Rig.Call(panel, "pbSnoozeButton_Click", null, EventArgs.Empty);
+			rig.Tick();
+			Label snooze = Rig.Get<Label>(panel, "lblSnoozeTime");
+			Assert.Equal("Snoozing: 0:30:00", snooze.Text);
+			Assert.True(Rig.Get<bool>(panel, "m_blSnoozeActive"));
+
+			lock (rig.E2.Data)
+			{
+				rig.E2.Data["advisories"].Replace(new Newtonsoft.Json.Linq.JArray());
+			}
+			rig.Poll();
+			Assert.False(Rig.Get<bool>(panel, "m_blAlarmActive"));
+			Assert.False(Rig.Get<bool>(panel, "m_blSnoozeActive"));
+			Assert.False(snooze.Visible);
+		}
+	}
+
+	[Fact]
+	public void StatusPoints_SortedFailAndAlarmFirstWithTheirColours()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			ListView points = Rig.Get<ListView>(panel, "lstViewPointStatus");
+			Rig.WaitFor(() => { rig.Tick(); return points.Items.Count == 5; }, "the status points");
+
+			IEnumerable<ListViewItem> rows = points.Items.Cast<ListViewItem>();
+			Assert.Equal(new[] { "Supply Fan", "HVAC-1 CASE-3 CASE TEMP", "Humidity", "Space Temp", "Outside Damper" }, rows.Select(r => r.Text));
+			Assert.Equal(new[] { "OFF", "48.0", "61", "72.5", "45" }, rows.Select(r => r.SubItems[1].Text));
+			Assert.Equal(new[] { Color.Red, Color.Red, Color.Yellow, Color.Azure, Color.Cyan }, rows.Select(r => r.BackColor));
+			Assert.Equal("OAT: 54.3 ", Rig.Get<Label>(panel, "lblOAT").Text);
+			Assert.Equal("MAIN STORE", Rig.Get<Label>(panel, "lblStatusTitle").Text);
+		}
+	}
+
+	[Fact]
+	public void AdvisoryActions_AckReachesTheControllerAndALowLevelIsRefused()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 5, "the advisories");
+			E2Commander cmdr = panel.m_oE2Cmdr;
+
+			Assert.Equal("OK", cmdr.LoginUser("manager", "2222"));
+			Assert.Equal("0", cmdr.AckAdvisory(101));
+			Assert.True((bool)rig.StandInAdvisory(101)["acked"]);
+			Rig.WaitFor(() => rig.Advisories()[0].m_bAcked, "the acked advisory on the panel");
+
+			Assert.Equal("OK", cmdr.LoginUser("tech", "1111"));
+			Assert.Equal("1", cmdr.ResetAdvisory(102));
+			Assert.Null(rig.StandInAdvisory(102)["reset"]);
+
+			rig.Tick();
+			Assert.Equal("Logoff: tech", Rig.Get<Button>(panel, "btnLogoff").Text);
+			Rig.Call(panel, "btnLogoff_Click", null, EventArgs.Empty);
+			Assert.False(cmdr.UserLoggedIn);
+		}
+	}
+
+	[Fact]
+	public void Configuration_PasscodeThenOkSavesAndPushesTheEdits()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 5, "the first poll");
+			FormPasscodeDialog passcode = Rig.Get<FormPasscodeDialog>(panel, "m_oPasscodeDialog");
+			FormConfigDialog config = Rig.Get<FormConfigDialog>(panel, "m_oConfigDialog");
+			List<string> seen = new List<string>();
+
+			using (Rig.WhileModal(() =>
+			{
+				if (passcode.Visible)
+				{
+					Rig.Get<TextBox>(passcode, "tbxPasscode").Text = seen.Count == 0 ? "401" : "400";
+					seen.Add("passcode");
+					Rig.Call(passcode, "btnOK_Click", null, EventArgs.Empty);
+				}
+				else if (config.Visible)
+				{
+					seen.Add(Rig.Get<Label>(passcode, "lblStatus").Text);
+					Rig.Get<TextBox>(config, "tbxSnoozeDelay").Text = "45";
+					Rig.Get<TextBox>(config, "tbxPanelName").Text = "DOCK OFFICE";
+					config.DialogResult = DialogResult.OK;
+				}
+			}))
+			{
+				Rig.Call(panel, "GoConfigure");
+			}
+			Assert.Equal(new[] { "passcode", "passcode", "Wrong Passcode" }, seen);
+			Assert.Equal(2700u, panel.m_oAlarmPanelConfig.unSnoozeDelay);
+			AlarmPanelConfig saved = (AlarmPanelConfig)Utils.Deserialize(rig.Dir + "pcd.xml", typeof(AlarmPanelConfig));
+			Assert.Equal("DOCK OFFICE", saved.strName);
+
+			rig.Poll();
+			Assert.Equal("0:45", (string)rig.Prop("7003", "DOCK OFFICE")["value"]);
+		}
+	}
+
+	[Fact]
+	public void SettingsFromTheController_TakenWhenTheChangeFlagIsSet()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 5, "the first poll");
+			Assert.Equal("3", (string)rig.Prop("5022")["value"]);
+			Assert.Equal("F", (string)rig.Prop("5024")["value"]);
+
+			lock (rig.E2.Data)
+			{
+				rig.Prop("7090")["bin"] = "1";
+				rig.Prop("7008")["value"] = "DELI";
+				rig.Prop("7003")["value"] = "1:30";
+			}
+			rig.Poll();
+
+			Assert.Equal("DELI", panel.m_oAlarmPanelConfig.strDeptTitle);
+			Assert.Equal(5400u, panel.m_oAlarmPanelConfig.unSnoozeDelay);
+			AlarmPanelConfig saved = (AlarmPanelConfig)Utils.Deserialize(rig.Dir + "pcd.xml", typeof(AlarmPanelConfig));
+			Assert.Equal("DELI", saved.strDeptTitle);
+		}
+	}
+
+	[Fact]
+	public void LinkLoss_ComLostLeadsTheListUntilTheControllerAnswers()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 5, "the first poll");
+
+			rig.E2.Stop();
+			rig.Poll();
+			Assert.Equal("Network Down/Com Lost", rig.Advisories()[0].m_strText);
+			Assert.True(Rig.Get<bool>(panel, "m_blAlarmActive"));
+
+			rig.E2.Start();
+			rig.Poll();
+			Assert.Equal(5, rig.Advisories().Count);
+			Assert.DoesNotContain(rig.Advisories(), a => a.m_strText == "Network Down/Com Lost");
+		}
+	}
+
+	[Fact]
+	public void TimeSync_ReadsTheControllersTimeAtStartAndEachNewDay()
+	{
+		using (Rig rig = new Rig())
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.WaitFor(() => rig.Advisories().Count == 5 && !Rig.Get<bool>(panel, "m_blSyncTimeJson"), "the start's sync");
+
+			Rig.Set(panel, "m_iLastDay", -1);
+			rig.Tick();
+			Assert.True(Rig.Get<bool>(panel, "m_blSyncTimeJson"));
+			rig.Poll();
+			Assert.False(Rig.Get<bool>(panel, "m_blSyncTimeJson"));
+
+			SYSTEMTIME st = new SYSTEMTIME();
+			Assert.True(rig.Client().getParentCurrentTime(ref st));
+			DateTime read = new DateTime(st.wYear, st.wMonth, st.wDay, st.wHour, st.wMinute, st.wSecond);
+			Assert.InRange(read, DateTime.Now.AddSeconds(-5), DateTime.Now.AddSeconds(5));
+		}
+	}
+
+	[Fact]
+	public void EMail_SentAfterTheDelayAndTrackedUntilAcked()
+	{
+		EMailer.EventAdvisory timing = new EMailer.EventAdvisory();
+		Assert.False(timing.IsExpired(60, 3600));
+		Assert.True(timing.IsExpired(0, 3600));
+		Assert.True(timing.IsInRetry());
+		Assert.False(timing.IsExpired(0, 3600));
+		Assert.True(timing.IsExpired(0, 0));
+
+		Dictionary<uint, EMailer.EventAdvisory> tracked = Rig.Get<Dictionary<uint, EMailer.EventAdvisory>>(typeof(EMailer), "m_AdvEvents");
+		tracked.Clear();
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(TextWriter.Synchronized(output));
+		try
+		{
+			using (Rig rig = new Rig(true, r => { r.Prop("7026")["value"] = "0:00"; r.Prop("7030")["bin"] = "0"; }))
+			{
+				AlarmPanel panel = rig.Start();
+				Rig.WaitFor(() => output.ToString().Contains("day.manager@example.com \"FSD Advisory: Case Temp High\" refused"), "the refused mail");
+				Assert.Equal(new uint[] { 101, 102, 105 }, tracked.Keys.OrderBy(k => k));
+
+				lock (rig.E2.Data)
+				{
+					rig.StandInAdvisory(101)["acked"] = true;
+				}
+				rig.Poll();
+				Assert.Equal(new uint[] { 102, 105 }, tracked.Keys.OrderBy(k => k));
+			}
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+	}
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+using AlarmPanelNamespace;
+using E2Json;
+
+/// <summary>
+/// A controller stand-in on a free port with the sample data, and a panel started against it
+/// with its command-line arguments and a temporary local directory.
+/// </summary>
+sealed class Rig : IDisposable
+{
+	public readonly string Dir = Path.Combine(Path.GetTempPath(), "alarmpanel-" + Guid.NewGuid().ToString("N")) + "/";
+	public readonly int Port;
+	public readonly E2Controller.Controller E2;
+	public AlarmPanel Panel;
+
+	public Rig(bool blStartController = true, Action<Rig> edit = null)
+	{
+		Directory.CreateDirectory(Dir);
+		TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+		l.Start();
+		Port = ((IPEndPoint)l.LocalEndpoint).Port;
+		l.Stop();
+		E2 = new E2Controller.Controller(Port, "sample.json");
+		if (edit != null)
+		{
+			edit(this);
+		}
+		if (blStartController)
+		{
+			E2.Start();
+		}
+	}
+
+	public AlarmPanel Start(params string[] astrArgs)
+	{
+		Panel = new AlarmPanel(new[] { "HOST=127.0.0.1", "PORT=" + Port, "NUMBER=1", "LOCALDIR=" + Dir }.Concat(astrArgs).ToArray());
+		Panel.Show();
+		return Panel;
+	}
+
+	/// <summary>A property of the panel's cell (or another) in the stand-in's data.</summary>
+	public JObject Prop(string strProp, string strCell = "STATUS DISP 1")
+	{
+		return (JObject)E2.Data["cells"].First(c => (string)c["props"]["4096"]["value"] == strCell)["props"][strProp];
+	}
+
+	public JToken StandInAdvisory(uint uiId)
+	{
+		return E2.Data["advisories"].FirstOrDefault(a => (uint)a["id"] == uiId);
+	}
+
+	public List<Advisory> Advisories()
+	{
+		return Get<List<Advisory>>(Panel, "m_lstCurrentAdvisories");
+	}
+
+	public Json Client()
+	{
+		Json oJson = new Json();
+		oJson.SetUrl("http://127.0.0.1:" + Port + "/JSON-RPC", 5000);
+		return oJson;
+	}
+
+	/// <summary>Pumps the panel's messages until the condition holds, for at most 30 s.</summary>
+	public static void WaitFor(Func<bool> condition, string strWhat)
+	{
+		DateTime end = DateTime.Now.AddSeconds(30);
+		while (!condition() && DateTime.Now < end)
+		{
+			Application.DoEvents();
+			Thread.Sleep(20);
+		}
+		Assert.True(condition(), "waited for " + strWhat);
+	}
+
+	/// <summary>
+	/// Asks the polling thread for a poll now, twice, so at least one whole poll starts after
+	/// this call; then one display pass.
+	/// </summary>
+	public void Poll()
+	{
+		for (int i = 0; i < 2; i++)
+		{
+			Set(Panel, "m_blRunComNow", true);
+			WaitFor(() => !Get<bool>(Panel, "m_blRunComNow"), "a poll");
+		}
+		Tick();
+	}
+
+	/// <summary>One display pass of the panel's timer, as when the second changes.</summary>
+	public void Tick()
+	{
+		Set(Panel, "m_iLastSec", -1);
+		Call(Panel, "tmrUpdate_Tick", null, EventArgs.Empty);
+	}
+
+	/// <summary>
+	/// Runs step on the UI thread every 100 ms while the calls that open modal dialogs run; after
+	/// 30 s it cancels the dialogs still open instead.
+	/// </summary>
+	public static System.Windows.Forms.Timer WhileModal(Action step)
+	{
+		System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+		DateTime end = DateTime.Now.AddSeconds(30);
+		t.Interval = 100;
+		t.Tick += (s, e) =>
+		{
+			if (DateTime.Now < end)
+			{
+				step();
+				return;
+			}
+			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+			{
+				f.DialogResult = DialogResult.Cancel;
+			}
+		};
+		t.Start();
+		return t;
+	}
+
+	const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+	public static T Get<T>(object o, string strName)
+	{
+		Type t = (o as Type) ?? o.GetType();
+		return (T)t.GetField(strName, All).GetValue(o is Type ? null : o);
+	}
+
+	public static void Set(object o, string strName, object value)
+	{
+		o.GetType().GetField(strName, All).SetValue(o, value);
+	}
+
+	public static object Call(object o, string strName, params object[] args)
+	{
+		Type t = (o as Type) ?? o.GetType();
+		return t.GetMethod(strName, All).Invoke(o is Type ? null : o, args);
+	}
+
+	public static int Count(object oCollection)
+	{
+		return ((ICollection)oCollection).Count;
+	}
+
+	public void Dispose()
+	{
+		if (Panel != null && !Panel.IsDisposed)
+		{
+			Panel.Close();
+			Panel.Dispose();
+		}
+		E2.Stop();
+		Directory.Delete(Dir, true);
+	}
+}
