@@ -163,6 +163,7 @@ namespace AlarmPanelNamespace
 			{
 				lblStatus.Text = "Login Failed";
 				tbxPassword.Text = "";
+				tbxPassword.Focus();
 			}
 		}
 	}
