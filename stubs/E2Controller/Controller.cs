@@ -117,10 +117,10 @@ namespace E2Controller
 				case "GetConfigValues":
 					return new JArray(aParams[0].Select(t =>
 					{
-						JObject oProp = Find((string)t, false);
-						string strValue = (oProp == null) ? "" : (string)oProp["value"] ?? "";
+						JObject oProp = Find((string)t, false) ?? new JObject();
+						string strValue = (string)oProp["value"] ?? "";
 						return new JObject(new JProperty("prop", t), new JProperty("value", strValue),
-							new JProperty("bin", (oProp == null) ? "" : (string)oProp["bin"] ?? strValue));
+							new JProperty("bin", (string)oProp["bin"] ?? strValue));
 					}));
 
 				case "SetConfigValues":
