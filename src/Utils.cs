@@ -141,14 +141,15 @@ namespace AlarmPanelNamespace
 		/// <summary>
 		/// True when two advisories are the same as the display shows them. Source and state are
 		/// left out, since the displayed copy has them rewritten (ProcessNewAdvisoryList); the
-		/// flags carry the state.
+		/// flags carry the state. The panel's own advisories (id 0) are stamped anew on each poll,
+		/// so their time stamp is left out too.
 		/// </summary>
 		public static bool CompareAdvisorys(Advisory a, Advisory b)
 		{
 			return a.m_iAdvisoryId == b.m_iAdvisoryId &&
 				a.m_iPrority == b.m_iPrority &&
 				a.m_strText == b.m_strText &&
-				a.m_strTimestamp == b.m_strTimestamp &&
+				(a.m_iAdvisoryId == 0 || a.m_strTimestamp == b.m_strTimestamp) &&
 				a.m_strReportValue == b.m_strReportValue &&
 				a.m_strReportLimit == b.m_strReportLimit &&
 				a.m_bAlarm == b.m_bAlarm &&

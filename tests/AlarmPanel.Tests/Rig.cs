@@ -150,6 +150,20 @@ sealed class Rig : IDisposable
 		return t.GetMethod(strName, All).Invoke(o is Type ? null : o, args);
 	}
 
+	/// <summary>A user's click on a control, which must be shown and enabled.</summary>
+	public static void Click(Control c)
+	{
+		Assert.True(c.Visible && c.Enabled, c.Name + " is shown and enabled");
+		if (c is Button)
+		{
+			((Button)c).PerformClick();
+		}
+		else
+		{
+			Call(c, "OnClick", EventArgs.Empty);
+		}
+	}
+
 	public static int Count(object oCollection)
 	{
 		return ((ICollection)oCollection).Count;

@@ -146,14 +146,29 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void Advisories_AnUnknownPanelNumberIsReportedMissing()
+	public void Advisories_AnUnknownPanelNumberIsReportedMissingAndASnoozeHolds()
 	{
 		using (Rig rig = new Rig())
 		{
+			AlarmPanelConfig saved = new AlarmPanelConfig();
+			saved.bAudibleAlarmSelect = 2;
+			saved.blAudibleAlarmEnable = true;
+			Assert.True(Utils.Serialize(rig.Dir + "pcd.xml", saved));
 			AlarmPanel panel = rig.Start("NUMBER=2");
 			Rig.WaitFor(() => rig.Advisories().Count == 6, "the list with the missing panel");
 			Assert.Equal("Alarm Panel Ap# 2 Missing", rig.Advisories()[0].m_strText);
 			Assert.True(Rig.Get<bool>(panel, "m_blAlarmActive"));
+
+			// The missing panel's advisory is stamped anew on each poll.
+			rig.Tick();
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbSnoozeButton"));
+			for (int i = 0; i < 2; i++)
+			{
+				System.Threading.Thread.Sleep(1100);
+				rig.Tick();
+				rig.Poll();
+			}
+			Assert.True(Rig.Get<bool>(panel, "m_blSnoozeActive"));
 		}
 	}
 
