@@ -1,7 +1,8 @@
 // Stand-in for the E2 building controller, a device that commands other machines and is not
 // rebuilt here. It serves the panel's JSON-RPC (src/E2Json.cs) over HTTP on 127.0.0.1 and
 // answers from a JSON data file: cells with their properties (also the points), advisories and
-// users. Writes, logins and alarm actions change its state in memory; the time is this machine's.
+// users. Writes, logins and alarm actions change its state in memory. Its clock is this machine's,
+// moved by the data's optional "clockOffset" in minutes.
 // Usage: mono E2Controller.exe PORT DATAFILE
 using System;
 using System.Collections.Generic;
@@ -161,7 +162,7 @@ namespace E2Controller
 					return Data["advisories"];
 
 				case "GetCurrentTime":
-					return DateTime.Now;
+					return DateTime.Now.AddMinutes((double?)Data["clockOffset"] ?? 0);
 
 				case "Login":
 					{

@@ -52,16 +52,16 @@ public class JobTests
 			Assert.Equal(new uint[] { 101, 102, 104, 105 }, rig.Advisories().Select(a => a.m_iAdvisoryId));
 
 			rig.Poll();
-			Rig.Call(panel, "pbHome_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbHome"));
 			Label stamp = Rig.Get<Label>(panel, "szAlmTimeStamp");
 			Label text = Rig.Get<Label>(panel, "szAlmString");
 			Assert.StartsWith("#1 of 4", stamp.Text);
 			Assert.Equal("Case Temp High", text.Text);
 
-			Rig.Call(panel, "pbNextAlarm_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbNextAlarm"));
 			Assert.StartsWith("#2 of 4", stamp.Text);
 			Assert.Equal("Fan Proof Failure", text.Text);
-			Rig.Call(panel, "pbPrevAlarm_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbPrevAlarm"));
 			Assert.StartsWith("#1 of 4", stamp.Text);
 
 			Label active = Rig.Get<Label>(panel, "lblAlarmActive");
@@ -74,21 +74,28 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Snooze_CountsDownFromTheDelayAndEndsWithTheAlarm()
+	public void Sound_BeatsWhileAnAlarmIsActiveAndSnoozeSilencesItForTheDelay()
 	{
-		using (Rig rig = new Rig())
+		using (NativeOutput output = new NativeOutput())
+		using (Rig rig = new Rig(true, r => r.Prop("7003")["value"] = "0:45"))
 		{
 			AlarmPanel panel = rig.Start();
 			Rig.WaitFor(() => Rig.Get<bool>(panel, "m_blAlarmActive"), "an active alarm");
+			int nBeeps = output.Lines("beep").Length;
+			Rig.WaitFor(() => output.Lines("beep").Length >= nBeeps + 2, "the buzzer's beat");
 			rig.Tick();
-			Assert.True(Rig.Get<PictureBox>(panel, "pbSnoozeButton").Visible);
-			Assert.NotNull(Rig.Get<System.Threading.Thread>(panel, "m_tBuzzer"));
 
-			Rig.Call(panel, "pbSnoozeButton_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbSnoozeButton"));
 			rig.Tick();
 			Label snooze = Rig.Get<Label>(panel, "lblSnoozeTime");
-			Assert.Equal("Snoozing: 0:30:00", snooze.Text);
-			Assert.True(Rig.Get<bool>(panel, "m_blSnoozeActive"));
+			Assert.Equal("Snoozing: 0:45:00", snooze.Text);
+			// The buzzer sees the snooze within one beat.
+			System.Threading.Thread.Sleep(1500);
+			nBeeps = output.Lines("beep").Length;
+			System.Threading.Thread.Sleep(2500);
+			Assert.Equal(nBeeps, output.Lines("beep").Length);
+			rig.Tick();
+			Assert.Equal("Snoozing: 0:44:59", snooze.Text);
 
 			lock (rig.E2.Data)
 			{
@@ -139,7 +146,7 @@ public class JobTests
 
 			rig.Tick();
 			Assert.Equal("Logoff: tech", Rig.Get<Button>(panel, "btnLogoff").Text);
-			Rig.Call(panel, "btnLogoff_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<Button>(panel, "btnLogoff"));
 			Assert.False(cmdr.UserLoggedIn);
 		}
 	}
@@ -161,18 +168,18 @@ public class JobTests
 				{
 					Rig.Get<TextBox>(passcode, "tbxPasscode").Text = seen.Count == 0 ? "401" : "400";
 					seen.Add("passcode");
-					Rig.Call(passcode, "btnOK_Click", null, EventArgs.Empty);
+					Rig.Click(Rig.Get<Button>(passcode, "btnOK"));
 				}
 				else if (config.Visible)
 				{
 					seen.Add(Rig.Get<Label>(passcode, "lblStatus").Text);
 					Rig.Get<TextBox>(config, "tbxSnoozeDelay").Text = "45";
 					Rig.Get<TextBox>(config, "tbxPanelName").Text = "DOCK OFFICE";
-					config.DialogResult = DialogResult.OK;
+					Rig.Click(Rig.Get<Button>(config, "btnOK"));
 				}
 			}))
 			{
-				Rig.Call(panel, "GoConfigure");
+				Rig.Click(Rig.Get<PictureBox>(panel, "pbConfigure"));
 			}
 			Assert.Equal(new[] { "passcode", "passcode", "Wrong Passcode" }, seen);
 			Assert.Equal(2700u, panel.m_oAlarmPanelConfig.unSnoozeDelay);
@@ -230,23 +237,21 @@ public class JobTests
 	}
 
 	[Fact]
-	public void TimeSync_ReadsTheControllersTimeAtStartAndEachNewDay()
+	public void TimeSync_SetsTheControllersTimeAtStartAndEachNewDay()
 	{
-		using (Rig rig = new Rig())
+		using (NativeOutput output = new NativeOutput())
+		using (Rig rig = new Rig(true, r => r.E2.Data["clockOffset"] = -90))
 		{
 			AlarmPanel panel = rig.Start();
-			Rig.WaitFor(() => rig.Advisories().Count == 5 && !Rig.Get<bool>(panel, "m_blSyncTimeJson"), "the start's sync");
+			Rig.WaitFor(() => output.Lines("SetLocalTime").Length == 1, "the start's sync");
 
 			Rig.Set(panel, "m_iLastDay", -1);
 			rig.Tick();
-			Assert.True(Rig.Get<bool>(panel, "m_blSyncTimeJson"));
 			rig.Poll();
-			Assert.False(Rig.Get<bool>(panel, "m_blSyncTimeJson"));
-
-			SYSTEMTIME st = new SYSTEMTIME();
-			Assert.True(rig.Client().getParentCurrentTime(ref st));
-			DateTime read = new DateTime(st.wYear, st.wMonth, st.wDay, st.wHour, st.wMinute, st.wSecond);
-			Assert.InRange(read, DateTime.Now.AddSeconds(-5), DateTime.Now.AddSeconds(5));
+			string[] astrSet = output.Lines("SetLocalTime");
+			Assert.Equal(2, astrSet.Length);
+			DateTime set = DateTime.ParseExact(astrSet[1].Split(' ')[3] + " " + astrSet[1].Split(' ')[4], "yyyy-MM-dd HH:mm:ss", null);
+			Assert.InRange(set, DateTime.Now.AddMinutes(-90).AddSeconds(-5), DateTime.Now.AddMinutes(-90).AddSeconds(5));
 		}
 	}
 

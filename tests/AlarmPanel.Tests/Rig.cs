@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Newtonsoft.Json.Linq;
@@ -171,6 +172,12 @@ sealed class Rig : IDisposable
 
 	public void Dispose()
 	{
+		if (Panel != null)
+		{
+			// The timer is none of the panel's components, so it would tick on after the panel
+			// closes: the program ends there, a test run does not.
+			Get<System.Windows.Forms.Timer>(Panel, "tmrUpdate").Enabled = false;
+		}
 		if (Panel != null && !Panel.IsDisposed)
 		{
 			Panel.Close();
@@ -178,5 +185,48 @@ sealed class Rig : IDisposable
 		}
 		E2.Stop();
 		Directory.Delete(Dir, true);
+	}
+}
+
+/// <summary>
+/// This process's standard output, moved into a file while it lives, so what the native coredll
+/// stand-in prints can be read.
+/// </summary>
+sealed class NativeOutput : IDisposable
+{
+	[DllImport("libc")]
+	static extern int dup(int fd);
+
+	[DllImport("libc")]
+	static extern int dup2(int fd, int fdTo);
+
+	[DllImport("libc")]
+	static extern int open(string strPath, int nFlags);
+
+	[DllImport("libc")]
+	static extern int close(int fd);
+
+	readonly string m_strFile = Path.GetTempFileName();
+	readonly int m_fdSaved = dup(1);
+
+	public NativeOutput()
+	{
+		// O_WRONLY | O_APPEND
+		int fd = open(m_strFile, 0x401);
+		dup2(fd, 1);
+		close(fd);
+	}
+
+	/// <summary>The lines that hold strWhat, so far.</summary>
+	public string[] Lines(string strWhat)
+	{
+		return File.ReadAllLines(m_strFile).Where(l => l.Contains(strWhat)).ToArray();
+	}
+
+	public void Dispose()
+	{
+		dup2(m_fdSaved, 1);
+		close(m_fdSaved);
+		File.Delete(m_strFile);
 	}
 }

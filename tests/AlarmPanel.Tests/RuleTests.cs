@@ -139,9 +139,13 @@ public class RuleTests
 			c.oNightEndTime = new TimeOfDay(FromNow(-1));
 			Assert.True(day());
 
-			c.nUseNightOn = 3;
+			// Saturdays, Sundays, both: night all day on the days they name.
 			DayOfWeek today = DateTime.Now.DayOfWeek;
-			Assert.Equal(today != DayOfWeek.Saturday && today != DayOfWeek.Sunday, day());
+			DayOfWeek[][] aWeekends = { new[] { DayOfWeek.Saturday }, new[] { DayOfWeek.Sunday }, new[] { DayOfWeek.Saturday, DayOfWeek.Sunday } };
+			for (c.nUseNightOn = 1; c.nUseNightOn <= 3; c.nUseNightOn++)
+			{
+				Assert.Equal(!aWeekends[c.nUseNightOn - 1].Contains(today), day());
+			}
 		}
 	}
 
@@ -180,7 +184,7 @@ public class RuleTests
 			AlarmPanel panel = rig.Start();
 			Rig.WaitFor(() => Rig.Get<bool>(panel, "m_blAlarmActive"), "an active alarm");
 			rig.Tick();
-			Rig.Call(panel, "pbSnoozeButton_Click", null, EventArgs.Empty);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbSnoozeButton"));
 			rig.Poll();
 			Assert.True(Rig.Get<bool>(panel, "m_blSnoozeActive"));
 			Assert.False(Rig.Get<PictureBox>(panel, "pbAlarmMuted").Visible);
@@ -202,6 +206,7 @@ public class RuleTests
 	{
 		AlarmPanelConfig c = new AlarmPanelConfig();
 		c.iPriorityFilter = 20;
+		c.unSnoozeDelay = 600;
 		FormConfigDialog dlg = new FormConfigDialog();
 		dlg.oConfigData = c;
 		Rig.Call(dlg, "FormConfigDialog_Load", null, EventArgs.Empty);
@@ -270,25 +275,27 @@ public class RuleTests
 				else if (passcode.Visible)
 				{
 					Rig.Get<TextBox>(passcode, "tbxPasscode").Text = "400";
-					Rig.Call(passcode, "btnOK_Click", null, EventArgs.Empty);
+					Rig.Click(Rig.Get<Button>(passcode, "btnOK"));
 				}
 				else if (config.Visible && strWay == "host")
 				{
 					Rig.Get<TextBox>(config, "tbxE2IP").Text = "localhost";
-					config.DialogResult = DialogResult.OK;
+					Rig.Click(Rig.Get<Button>(config, "btnOK"));
 				}
 				else if (config.Visible && strWay == "unit")
 				{
 					Rig.Get<NumericUpDown>(config, "nudAlarmPanelNumber").Value = 2;
-					config.DialogResult = DialogResult.OK;
+					Rig.Click(Rig.Get<Button>(config, "btnOK"));
 				}
 				else if (config.Visible)
 				{
-					Rig.Call(config, strWay == "exit" ? "btnExitApplication_Click" : "btnRebootUnit_Click", null, EventArgs.Empty);
+					Button way = Rig.Get<Button>(config, strWay == "exit" ? "btnExitApplication" : "btnRebootUnit");
+					((TabControl)way.Parent.Parent).SelectedTab = (TabPage)way.Parent;
+					Rig.Click(way);
 				}
 			}))
 			{
-				Rig.Call(panel, "GoConfigure");
+				Rig.Click(Rig.Get<PictureBox>(panel, "pbConfigure"));
 			}
 
 			string[] astrFlags = { "m_blResetJsonToPowerUp", "m_blGetE2ConfigJson", "m_ExitApplication", "m_blRebootDevice", "m_blSendConfigToE2Json" };
@@ -348,10 +355,10 @@ public class RuleTests
 					// Posted, since this timer does not tick again until its handler returns.
 					details.BeginInvoke(new Action(() =>
 					{
-						Rig.Call(details, "btnAck_Click", null, EventArgs.Empty);
+						Rig.Click(Rig.Get<Button>(details, "btnAck"));
 						seen.Add("acked: " + rig.StandInAdvisory(101)["acked"]);
 						nStep = 3;
-						Rig.Call(details, "btnAck_Click", null, EventArgs.Empty);
+						Rig.Click(Rig.Get<Button>(details, "btnAck"));
 					}));
 				}
 				else if (login != null && login.Visible && !blBusy)
@@ -361,23 +368,23 @@ public class RuleTests
 					{
 						Rig.Get<TextBox>(login, "tbxUser").Text = "manager";
 						Rig.Get<TextBox>(login, "tbxPassword").Text = "bad";
-						Rig.Call(login, "btnOK_Click", null, EventArgs.Empty);
+						Rig.Click(Rig.Get<Button>(login, "btnOK"));
 						seen.Add(Rig.Get<Label>(login, "lblStatus").Text);
 						nStep = 2;
-						login.DialogResult = DialogResult.Cancel;
+						Rig.Click(Rig.Get<Button>(login, "btnCancel"));
 					}
 					else if (nStep == 3)
 					{
 						Rig.Get<TextBox>(login, "tbxUser").Text = "manager";
 						Rig.Get<TextBox>(login, "tbxPassword").Text = "2222";
 						nStep = 4;
-						Rig.Call(login, "btnOK_Click", null, EventArgs.Empty);
+						Rig.Click(Rig.Get<Button>(login, "btnOK"));
 					}
 					blBusy = false;
 				}
 			}))
 			{
-				Rig.Call(panel, "pbDetails_Click", null, EventArgs.Empty);
+				Rig.Click(Rig.Get<PictureBox>(panel, "pbDetails"));
 			}
 
 			Assert.Equal(new[] { "Advisory: Case Temp High", "Login Failed", "acked: " }, seen);
