@@ -250,7 +250,7 @@ public class JobTests
 			rig.Poll();
 			string[] astrSet = output.Lines("SetLocalTime");
 			Assert.Equal(2, astrSet.Length);
-			DateTime set = DateTime.ParseExact(astrSet[1].Split(' ')[3] + " " + astrSet[1].Split(' ')[4], "yyyy-MM-dd HH:mm:ss", null);
+			DateTime set = DateTime.ParseExact(string.Join(" ", astrSet[1].Split(' '), 3, 2), "yyyy-MM-dd HH:mm:ss", null);
 			Assert.InRange(set, DateTime.Now.AddMinutes(-90).AddSeconds(-5), DateTime.Now.AddMinutes(-90).AddSeconds(5));
 		}
 	}

@@ -177,11 +177,11 @@ sealed class Rig : IDisposable
 			// The timer is none of the panel's components, so it would tick on after the panel
 			// closes: the program ends there, a test run does not.
 			Get<System.Windows.Forms.Timer>(Panel, "tmrUpdate").Enabled = false;
-		}
-		if (Panel != null && !Panel.IsDisposed)
-		{
-			Panel.Close();
-			Panel.Dispose();
+			if (!Panel.IsDisposed)
+			{
+				Panel.Close();
+				Panel.Dispose();
+			}
 		}
 		E2.Stop();
 		Directory.Delete(Dir, true);
