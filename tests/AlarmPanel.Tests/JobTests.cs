@@ -284,6 +284,8 @@ public class JobTests
 				}
 				rig.Poll();
 				Assert.Equal(new uint[] { 102, 105 }, tracked.Keys.OrderBy(k => k));
+				// Passes of the send loop have run since, inside the retry delay of 0:05.
+				Assert.Single(output.ToString().Split('\n'), l => l.Contains("Fan Proof Failure"));
 			}
 		}
 		finally
