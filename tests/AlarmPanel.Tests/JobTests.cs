@@ -293,4 +293,55 @@ public class JobTests
 			Console.SetOut(console);
 		}
 	}
+
+	[Fact]
+	public void RelayBoard_StartedReadFollowsTheAlarmAndCyclesThePower()
+	{
+		using (RelayBoard board = new RelayBoard())
+		using (Rig rig = new Rig(true, r =>
+		{
+			r.Prop("7011")["bin"] = "1";
+			r.Prop("7001")["bin"] = "1";
+			r.Prop("7009")["value"] = "7";
+			r.Prop("7010")["value"] = "9";
+		}))
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.Get<System.IO.Ports.SerialPort>(panel, "spCom1").PortName = board.PortName;
+			Rig.WaitFor(() => board.Sent().Contains("01-03"), "the alarm light and aux relay");
+			Assert.Equal(new[] { "06", "03", "02", "04-00-07", "05-00-09", "01-03" }, board.Sent().SkipWhile(c => c != "06").Distinct());
+
+			Rig.WaitFor(() => Rig.Get<PictureBox>(panel, "pbSnoozeButton").Visible, "the snooze button");
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbSnoozeButton"));
+			Rig.WaitFor(() => board.Sent().Last() == "01-01", "the alarm light alone");
+
+			FormPasscodeDialog passcode = Rig.Get<FormPasscodeDialog>(panel, "m_oPasscodeDialog");
+			FormConfigDialog config = Rig.Get<FormConfigDialog>(panel, "m_oConfigDialog");
+			string strAbout = null;
+			using (Rig.WhileModal(() =>
+			{
+				if (passcode.Visible)
+				{
+					Rig.Get<TextBox>(passcode, "tbxPasscode").Text = "400";
+					Rig.Click(Rig.Get<Button>(passcode, "btnOK"));
+				}
+				else if (config.Visible)
+				{
+					strAbout = Rig.Get<Label>(config, "lblPanelInformation").Text;
+					Rig.Click(Rig.Get<Button>(config, "btnCancel"));
+				}
+			}))
+			{
+				Rig.Click(Rig.Get<PictureBox>(panel, "pbConfigure"));
+			}
+			Assert.EndsWith("\r\nExternal Serial PCB Ver: 2.05B01", strAbout);
+
+			lock (rig.E2.Data)
+			{
+				rig.Prop("7091")["bin"] = "1";
+			}
+			Rig.WaitFor(() => board.Sent().Contains("55"), "the power cycle");
+			Assert.DoesNotContain(rig.Advisories(), a => a.m_strText == "Relay Board Missing");
+		}
+	}
 }

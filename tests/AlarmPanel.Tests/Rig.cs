@@ -230,3 +230,112 @@ sealed class NativeOutput : IDisposable
 		File.Delete(m_strFile);
 	}
 }
+
+/// <summary>
+/// The relay board, played on a pseudo-terminal whose other end the panel's spCom1 opens. Each
+/// frame the panel sends with a right sum is kept and, while Answer holds, answered the way the
+/// board does: STX, count, the command, its data, then the 16-bit sum, high byte first.
+/// </summary>
+sealed class RelayBoard : IDisposable
+{
+	[DllImport("libc")]
+	static extern int posix_openpt(int nFlags);
+
+	[DllImport("libc")]
+	static extern int grantpt(int fd);
+
+	[DllImport("libc")]
+	static extern int unlockpt(int fd);
+
+	[DllImport("libc")]
+	static extern IntPtr ptsname(int fd);
+
+	[DllImport("libc")]
+	static extern int open(string strPath, int nFlags);
+
+	[DllImport("libc")]
+	static extern int read(int fd, byte[] ab, IntPtr n);
+
+	[DllImport("libc")]
+	static extern int write(int fd, byte[] ab, IntPtr n);
+
+	[DllImport("libc")]
+	static extern int close(int fd);
+
+	// O_RDWR | O_NOCTTY
+	readonly int m_fdMaster = posix_openpt(0x102);
+	readonly int m_fdSlave;
+	public readonly string PortName;
+	public readonly List<byte[]> Frames = new List<byte[]>();
+	public bool Answer = true;
+
+	public RelayBoard()
+	{
+		grantpt(m_fdMaster);
+		unlockpt(m_fdMaster);
+		PortName = Marshal.PtrToStringAnsi(ptsname(m_fdMaster));
+		// Held open, so the board reads on while the panel closes and reopens its port.
+		m_fdSlave = open(PortName, 0x102);
+		new Thread(Run) { IsBackground = true }.Start();
+	}
+
+	static int Sum(IEnumerable<byte> ab)
+	{
+		return ab.Sum(b => b) & 0xFFFF;
+	}
+
+	void Run()
+	{
+		byte[] ab = new byte[1];
+		List<byte> frame = new List<byte>();
+		while (read(m_fdMaster, ab, (IntPtr)1) == 1)
+		{
+			if (frame.Count > 0 || ab[0] == 2)
+			{
+				frame.Add(ab[0]);
+			}
+			if (frame.Count < 2 || frame.Count < frame[1] + 2)
+			{
+				continue;
+			}
+			byte[] abFrame = frame.ToArray();
+			frame.Clear();
+			if (Sum(abFrame.Take(abFrame[1])) != (abFrame[abFrame[1]] << 8 | abFrame[abFrame[1] + 1]))
+			{
+				continue;
+			}
+			lock (Frames)
+			{
+				Frames.Add(abFrame);
+			}
+			if (Answer)
+			{
+				// Boot code: cycle count 300 and code 5; type 7; the version's seven characters.
+				byte[] abData = abFrame[2] == 6 ? new byte[] { 0x01, 0x2C, 5 } : abFrame[2] == 3 ? new byte[] { 7 }
+					: abFrame[2] == 2 ? System.Text.Encoding.ASCII.GetBytes("2.05B01") : new byte[0];
+				List<byte> reply = new List<byte> { 2, (byte)(3 + abData.Length), abFrame[2] };
+				reply.AddRange(abData);
+				int nSum = Sum(reply);
+				reply.Add((byte)(nSum >> 8));
+				reply.Add((byte)nSum);
+				write(m_fdMaster, reply.ToArray(), (IntPtr)reply.Count);
+			}
+		}
+	}
+
+	/// <summary>The commands sent so far, each with its data bytes.</summary>
+	public string[] Sent()
+	{
+		lock (Frames)
+		{
+			return Frames.Select(f => BitConverter.ToString(f, 2, f[1] - 2)).ToArray();
+		}
+	}
+
+	public void Dispose()
+	{
+		// With no end of the terminal left open, the board's read fails and it stops.
+		close(m_fdSlave);
+		close(m_fdMaster);
+	}
+}

@@ -304,32 +304,37 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void ControllerRequests_RebootCyclesTheRelayBoardAndNewFirmwareExits()
+	public void ControllerRequests_NewFirmwareExits()
 	{
 		using (Rig rig = new Rig())
 		{
 			AlarmPanel panel = rig.Start();
 			Rig.WaitFor(() => rig.Advisories().Count == 5, "the first poll");
 			rig.Tick();
-			Rig.Set(panel, "m_blExtSerBrdPresent", true);
-			lock (rig.E2.Data)
-			{
-				rig.Prop("7091")["bin"] = "1";
-			}
-			rig.Poll();
-			Assert.True(Rig.Get<bool>(panel, "m_blSerialReboot"));
 
 			rig.E2.Stop();
 			rig.Poll();
 			lock (rig.E2.Data)
 			{
-				rig.Prop("7091")["bin"] = "0";
 				rig.E2.Data["firmware"] = "4.20F01";
 			}
 			rig.E2.Start();
 			Rig.Set(panel, "m_blRunComNow", true);
 			Rig.WaitFor(() => panel.IsDisposed, "the panel to exit");
 			Assert.True(Rig.Get<bool>(panel, "m_ExitApplication"));
+		}
+	}
+
+	[Fact]
+	public void RelayBoard_ASilentBoardIsReportedMissing()
+	{
+		using (RelayBoard board = new RelayBoard { Answer = false })
+		using (Rig rig = new Rig(true, r => r.Prop("7011")["bin"] = "1"))
+		{
+			AlarmPanel panel = rig.Start();
+			Rig.Get<System.IO.Ports.SerialPort>(panel, "spCom1").PortName = board.PortName;
+			Rig.WaitFor(() => rig.Advisories().Any(a => a.m_strText == "Relay Board Missing"), "the missing board");
+			Assert.Equal(new[] { "06" }, board.Sent().Distinct());
 		}
 	}
 
