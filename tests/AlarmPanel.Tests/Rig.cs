@@ -266,7 +266,7 @@ sealed class RelayBoard : IDisposable
 	readonly int m_fdMaster = posix_openpt(0x102);
 	readonly int m_fdSlave;
 	public readonly string PortName;
-	public readonly List<byte[]> Frames = new List<byte[]>();
+	readonly List<byte[]> m_lstFrames = new List<byte[]>();
 	public bool Answer = true;
 
 	public RelayBoard()
@@ -304,9 +304,9 @@ sealed class RelayBoard : IDisposable
 			{
 				continue;
 			}
-			lock (Frames)
+			lock (m_lstFrames)
 			{
-				Frames.Add(abFrame);
+				m_lstFrames.Add(abFrame);
 			}
 			if (Answer)
 			{
@@ -326,9 +326,9 @@ sealed class RelayBoard : IDisposable
 	/// <summary>The commands sent so far, each with its data bytes.</summary>
 	public string[] Sent()
 	{
-		lock (Frames)
+		lock (m_lstFrames)
 		{
-			return Frames.Select(f => BitConverter.ToString(f, 2, f[1] - 2)).ToArray();
+			return m_lstFrames.Select(f => BitConverter.ToString(f, 2, f[1] - 2)).ToArray();
 		}
 	}
 
