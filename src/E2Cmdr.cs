@@ -192,8 +192,8 @@ namespace AlarmPanelNamespace
 		}
 
 		/// <summary>
-		/// Blocks the calling thread, polling every 100 ms, until the communication loop posts a
-		/// reply; a blank string means the command produced no result.
+		/// Blocks the calling thread, polling every 100 ms, until the communication loop posts this
+		/// command's reply; a blank string means the command produced no result.
 		/// </summary>
 		protected string SendE2Command(E2Command cmd)
 		{
@@ -220,10 +220,16 @@ namespace AlarmPanelNamespace
 
 			if (blError == false)
 			{
-				// do wait
-				while (m_CmdResp.Count == 0)
+				// do wait for this command's own reply: replies come back in the order of the
+				// requests, so one meant for an earlier caller stays at the front until it is taken
+				bool blReplied = false;
+				while (!blReplied)
 				{
 					System.Threading.Thread.Sleep(100);
+
+					System.Threading.Monitor.Enter(m_CmdResp);
+					blReplied = (m_CmdResp.Count > 0 && m_CmdResp.Peek().cmdid == cmd.cmdid);
+					System.Threading.Monitor.Exit(m_CmdResp);
 				}
 
 				System.Threading.Monitor.Enter(m_CmdResp);

@@ -95,9 +95,18 @@ public class RuleTests
 			Assert.Equal("", Send(cmdr, json, () => cmdr.LoginUser("manager", "bad")));
 			Assert.False(cmdr.UserLoggedIn);
 
-			// The login's pass counts one; the ack starts the count again.
-			Assert.Equal("OK", Send(cmdr, json, () => cmdr.LoginUser("manager", "2222")));
-			Assert.Equal("0", Send(cmdr, json, () => cmdr.AckAdvisory(101)));
+			// The login's reply waits while a second caller asks: each takes its own. The login's
+			// pass counts one; the ack starts the count again.
+			System.Threading.Tasks.Task<string> login = System.Threading.Tasks.Task.Run(() => cmdr.LoginUser("manager", "2222"));
+			Rig.WaitFor(() => Rig.Count(Rig.Get<object>(cmdr, "m_CmdReq")) > 0, "the queued login");
+			cmdr.ProcessE2Commands(ref json);
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				System.Threading.SpinWait.SpinUntil(() => Rig.Count(Rig.Get<object>(cmdr, "m_CmdReq")) > 0);
+				cmdr.ProcessE2Commands(ref json);
+			});
+			Assert.Equal("0", cmdr.AckAdvisory(101));
+			Assert.Equal("OK", login.Result);
 			Assert.True(cmdr.UserLoggedIn);
 			Assert.True(cmdr.CommandSent());
 			Assert.False(cmdr.CommandSent());
