@@ -888,6 +888,18 @@ namespace AlarmPanelNamespace
                     Utils.LogError("Write timeout sp1: " + e.ToString());
 
                 }
+                catch (InvalidOperationException)
+                {
+                    // The port is closed, as when it failed to open at start: it is opened again
+                    // for the next pass, and meanwhile the board counts as missing.
+                    try
+                    {
+                        spCom1.Open();
+                    }
+                    catch
+                    {
+                    }
+                }
             }
 
         }
@@ -1048,8 +1060,7 @@ namespace AlarmPanelNamespace
         #region Serial thread Methods
         /// <summary>
         /// Any earlier serial thread is stopped first, so only one thread drives spCom1. Open
-        /// failures are swallowed and the thread still runs; it then resets the port through the
-        /// watchdog.
+        /// failures are swallowed and the thread still runs; each send then opens the port again.
         /// </summary>
         private void StartSerialThread()
         {

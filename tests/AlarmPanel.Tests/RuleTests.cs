@@ -335,15 +335,20 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void RelayBoard_ASilentBoardIsReportedMissing()
+	public void RelayBoard_APortThatWontOpenOrASilentBoardIsReportedMissing()
 	{
 		using (RelayBoard board = new RelayBoard { Answer = false })
 		using (Rig rig = new Rig(true, r => r.Prop("7011")["bin"] = "1"))
 		{
 			AlarmPanel panel = rig.Start();
-			Rig.Get<System.IO.Ports.SerialPort>(panel, "spCom1").PortName = board.PortName;
-			Rig.WaitFor(() => rig.Advisories().Any(a => a.m_strText == "Relay Board Missing"), "the missing board");
+			System.IO.Ports.SerialPort port = Rig.Get<System.IO.Ports.SerialPort>(panel, "spCom1");
+			port.PortName = rig.Dir + "no-such-port";
+			Rig.WaitFor(() => rig.Advisories().Any(a => a.m_strText == "Relay Board Missing"), "the board behind a port that won't open");
+
+			port.PortName = board.PortName;
+			Rig.WaitFor(() => board.Sent().Length > 0, "the port opened later");
 			Assert.Equal(new[] { "06" }, board.Sent().Distinct());
+			Assert.Contains(rig.Advisories(), a => a.m_strText == "Relay Board Missing");
 		}
 	}
 
