@@ -1605,8 +1605,8 @@ namespace AlarmPanelNamespace
                                 szTempVal = lstPair[2].m_strValue.Trim();
                                 try
                                 {
-                                    // Volume is used by BuzzerThread as an index into
-                                    // astSleepTimes, so it must be 1 to 10.
+                                    // BuzzerThread holds the volume to 1 to 10, its row in
+                                    // astSleepTimes.
                                     m_oAlarmPanelConfig.uiAlarmVolume = uint.Parse(szTempVal);
                                 }
                                 catch
@@ -1824,6 +1824,14 @@ namespace AlarmPanelNamespace
                                 blSuccess = GetE2StatusPointers(ref roJson);
 
                                 m_blRefreshStatusPointerStrings = true;
+                            }
+                            else
+                            {
+                                // The points loaded before are dropped too, since the status
+                                // read sizes its request by the count.
+                                Monitor.Enter(m_lstDataPointers);
+                                m_lstDataPointers.Clear();
+                                Monitor.Exit(m_lstDataPointers);
                             }
                         }
 
@@ -2640,7 +2648,8 @@ namespace AlarmPanelNamespace
         /// <summary>
         /// Two short start-up beeps, then a one-second on/off cycle while an unsnoozed internal
         /// alarm is active. Each astSleepTimes row adds up to 1000 ms, and volume n uses row n-1:
-        /// volume 1 is 10 ms on and 990 off, volume 10 is 500 and 500.
+        /// volume 1 is 10 ms on and 990 off, volume 10 is 500 and 500. A volume out of that range
+        /// uses the nearest.
         /// </summary>
         private void BuzzerThread()
         {
@@ -2660,7 +2669,7 @@ namespace AlarmPanelNamespace
                     // cycle, up to one second later.
                     if (m_oAlarmPanelConfig.blAudibleAlarmEnable && m_blAlarmActive && !m_blSnoozeActive && (m_eAudAlmSel == AudibleAlarmSelect.Internal))
                     {
-                        int n = (int)m_oAlarmPanelConfig.uiAlarmVolume - 1;
+                        int n = (int)Math.Min(Math.Max(m_oAlarmPanelConfig.uiAlarmVolume, 1u), 10u) - 1;
                         SetBuzzerState(!false);
                         Thread.Sleep(astSleepTimes[n, 0]);
                         SetBuzzerState(!true);
@@ -3526,7 +3535,8 @@ namespace AlarmPanelNamespace
                     }
 
                     // Rows are rebuilt only when the count changes. Otherwise each row keeps its
-                    // text, and the loop below rewrites it from the sorted list by position.
+                    // text, and the loop below rewrites it and its point from the sorted list by
+                    // position.
                     if (m_lstDataPointers.Count != lstViewPointStatus.Items.Count)
                     {
                         lstViewPointStatus.Items.Clear();
@@ -3556,6 +3566,7 @@ namespace AlarmPanelNamespace
                                 Utils.RemoveColons(ref szStatName);
                             }
                             lstViewPointStatus.Items[nIdx].Text = (szStatName.Length > 0) ? szStatName.ToString() : "---";
+                            lstViewPointStatus.Items[nIdx].Tag = lstTempPtr[nIdx];
 
                             szStatName = lstTempPtr[nIdx].m_stCurrentValue.m_strValue.Trim();
                             if (szStatName.Length == 0) { szStatName = "---"; }

@@ -77,10 +77,11 @@ public class JobTests
 	public void Sound_BeatsWhileAnAlarmIsActiveAndSnoozeSilencesItForTheDelay()
 	{
 		using (NativeOutput output = new NativeOutput())
-		using (Rig rig = new Rig(true, r => r.Prop("7003")["value"] = "0:45"))
+		// A volume of 0, out of 1 to 10, sounds as 1.
+		using (Rig rig = new Rig(true, r => { r.Prop("7003")["value"] = "0:45"; r.Prop("7002")["value"] = "0"; }))
 		{
 			AlarmPanel panel = rig.Start();
-			Rig.WaitFor(() => Rig.Get<bool>(panel, "m_blAlarmActive"), "an active alarm");
+			Rig.WaitFor(() => Rig.Get<bool>(panel, "m_blAlarmActive") && panel.m_oAlarmPanelConfig.uiAlarmVolume == 0, "an active alarm at volume 0");
 			int nBeeps = output.Lines("beep").Length;
 			Rig.WaitFor(() => output.Lines("beep").Length >= nBeeps + 2, "the buzzer's beat");
 			rig.Tick();
@@ -123,6 +124,30 @@ public class JobTests
 			Assert.Equal(new[] { Color.Red, Color.Red, Color.Yellow, Color.Azure, Color.Cyan }, rows.Select(r => r.BackColor));
 			Assert.Equal("OAT: 54.3 ", Rig.Get<Label>(panel, "lblOAT").Text);
 			Assert.Equal("MAIN STORE", Rig.Get<Label>(panel, "lblStatusTitle").Text);
+
+			// Space Temp fails and sorts first; its row's details show it.
+			lock (rig.E2.Data)
+			{
+				rig.Prop("SPACE TEMP", "AHU-1")["status"] = 1;
+			}
+			rig.Poll();
+			Assert.Equal("Space Temp", points.Items[0].Text);
+			Rig.Click(Rig.Get<PictureBox>(panel, "pbStatus"));
+			points.Items[0].Focused = true;
+			FormAlarmDetails details = Rig.Get<FormAlarmDetails>(panel, "m_oAdvDetails");
+			string strDetails = null;
+			using (Rig.WhileModal(() =>
+			{
+				if (details.Visible)
+				{
+					strDetails = details.m_szDetails;
+					Rig.Click(Rig.Get<Button>(details, "btnOK"));
+				}
+			}))
+			{
+				Rig.Click(Rig.Get<PictureBox>(panel, "pbDetails"));
+			}
+			Assert.StartsWith("\r\nName: Space Temp\r\n", strDetails);
 		}
 	}
 
@@ -213,6 +238,15 @@ public class JobTests
 			Assert.Equal(5400u, panel.m_oAlarmPanelConfig.unSnoozeDelay);
 			AlarmPanelConfig saved = (AlarmPanelConfig)Utils.Deserialize(rig.Dir + "pcd.xml", typeof(AlarmPanelConfig));
 			Assert.Equal("DELI", saved.strDeptTitle);
+
+			// No status points any more: the page goes and the link stays.
+			lock (rig.E2.Data)
+			{
+				rig.Prop("7012")["value"] = "0";
+			}
+			rig.Poll();
+			Assert.False(Rig.Get<PictureBox>(panel, "pbStatus").Visible);
+			Assert.DoesNotContain(rig.Advisories(), a => a.m_strText == "Network Down/Com Lost");
 		}
 	}
 
