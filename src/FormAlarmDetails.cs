@@ -297,6 +297,7 @@ namespace AlarmPanelNamespace
 					// restarts from the full value.
 					m_CloseTimer = m_CloseDlgTimeout;
 					this.Focus();
+					m_oUserLoginDialog.Dispose();
 				}
 
 				m_oUserLoginDialog = null;
@@ -325,7 +326,7 @@ namespace AlarmPanelNamespace
 				FormMessageBox dlgMsgBox = new FormMessageBox();
 				// Centres the message box horizontally on the parent panel, 60 pixels below its
 				// top edge.
-				int x = m_parent.Width / 2 - dlgMsgBox.Width / 2;
+				int x = m_parent.Left + m_parent.Width / 2 - dlgMsgBox.Width / 2;
 				Point ptLoc = new Point(x, m_parent.Top + 60);
 				dlgMsgBox.Location = ptLoc;
 
@@ -375,6 +376,7 @@ namespace AlarmPanelNamespace
 				{
 					Close();
 				}
+				dlgMsgBox.Dispose();
 			}
 		}
 
@@ -386,6 +388,7 @@ namespace AlarmPanelNamespace
 			this.Hide();
 
 			ChildForm.ShowDialog(); 
+			ChildForm.Dispose();
 			ChildForm = null;
 
 			TopMost = true;

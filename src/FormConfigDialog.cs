@@ -412,6 +412,7 @@ namespace AlarmPanelNamespace
             ResetCloseTimer();
 
             ErrorDisplay.ShowDialog();
+            ErrorDisplay.Dispose();
 
             tmrInactiveClose.Enabled = true;
         }
