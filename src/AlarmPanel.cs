@@ -1924,6 +1924,9 @@ namespace AlarmPanelNamespace
                 {
                     blSuccess = false;
                     m_nNumStatusPointers = 0;
+                    Monitor.Enter(m_lstDataPointers);
+                    m_lstDataPointers.Clear();
+                    Monitor.Exit(m_lstDataPointers);
                 }
                 else
                 {
