@@ -1825,10 +1825,11 @@ namespace AlarmPanelNamespace
 
                                 m_blRefreshStatusPointerStrings = true;
                             }
-                            else
+                            // No pointers, or a failed read of their table, which sets the
+                            // count to 0, drops the points loaded before too, since the status
+                            // read sizes its request by the count.
+                            if (m_nNumStatusPointers <= 0)
                             {
-                                // The points loaded before are dropped too, since the status
-                                // read sizes its request by the count.
                                 Monitor.Enter(m_lstDataPointers);
                                 m_lstDataPointers.Clear();
                                 Monitor.Exit(m_lstDataPointers);
@@ -1924,9 +1925,6 @@ namespace AlarmPanelNamespace
                 {
                     blSuccess = false;
                     m_nNumStatusPointers = 0;
-                    Monitor.Enter(m_lstDataPointers);
-                    m_lstDataPointers.Clear();
-                    Monitor.Exit(m_lstDataPointers);
                 }
                 else
                 {
