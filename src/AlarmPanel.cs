@@ -214,7 +214,7 @@ namespace AlarmPanelNamespace
 
 
         uint m_uiSerialPortLockedupTimer = 0;
-        uint m_GuiSerialLockUpCnt = 0;
+        uint m_uiSerialLockUpCnt = 0;
 
         string m_szPanelInstanceIdPtr = "";
         string m_szGlobalDataPointer = "";
@@ -335,7 +335,7 @@ namespace AlarmPanelNamespace
 
 
             char[] strDlmtr = { '=' };
-            uint uiStdTimeOffset = 0;
+            uint uiUnitNumber = 0;
 
             // Parse the arguments.  
             foreach (string strParam in astrArgs)
@@ -370,7 +370,7 @@ namespace AlarmPanelNamespace
                         case "NUMBER":
                             try
                             {
-                                uiStdTimeOffset = uint.Parse(strArgValue);
+                                uiUnitNumber = uint.Parse(strArgValue);
                             }
                             catch (Exception) { }
                             break;
@@ -425,9 +425,9 @@ namespace AlarmPanelNamespace
                 m_oAlarmPanelConfig.iPort = m_iPort;
             }
 
-            if (uiStdTimeOffset != 0)
+            if (uiUnitNumber != 0)
             {
-                m_oAlarmPanelConfig.unUnitNumber = uiStdTimeOffset;
+                m_oAlarmPanelConfig.unUnitNumber = uiUnitNumber;
             }
 
             // Below 5 polling passes per poll is raised to 5.
@@ -707,7 +707,7 @@ namespace AlarmPanelNamespace
         private void ProcessSerialData()
         {
             ushort usSumChkSum = 0;
-            ushort usComtChkSum = 0;
+            ushort usRecvChkSum = 0;
 
             ushort usCount = m_abInputBuffer[COUNT_BYTE];
 
@@ -717,12 +717,12 @@ namespace AlarmPanelNamespace
                 usSumChkSum += m_abInputBuffer[bC];
             }
 
-            usComtChkSum = (ushort)(m_abInputBuffer[usCount] << 8);
-            usComtChkSum |= m_abInputBuffer[usCount + 1];
+            usRecvChkSum = (ushort)(m_abInputBuffer[usCount] << 8);
+            usRecvChkSum |= m_abInputBuffer[usCount + 1];
 
             // Any frame with a valid checksum counts as proof the board is present, whatever its
             // command.
-            if (usComtChkSum == usSumChkSum)
+            if (usRecvChkSum == usSumChkSum)
             {
                 m_blExtSerBrdPresent = true;
                 // The replies chain the start-up sequence ReadBootCode, ReadType, ReadVer,
@@ -803,9 +803,9 @@ namespace AlarmPanelNamespace
             {
                 if (m_uiSerialPortLockedupTimer++ > 3)
                 {
-                    m_GuiSerialLockUpCnt++;
+                    m_uiSerialLockUpCnt++;
                     ResetSerialPort();
-                    Utils.LogError("Serial port Locked up: " + m_GuiSerialLockUpCnt.ToString());
+                    Utils.LogError("Serial port Locked up: " + m_uiSerialLockUpCnt.ToString());
                     m_eExtDevState = enumExtDevStates.ReadBootCode;
                 }
             }
@@ -2027,14 +2027,14 @@ namespace AlarmPanelNamespace
             int nStatusLoggedInUser = 0;
 
             string szPassword = Utils.CalculateSalPassword();
-            int nStatusPasswordChng = 0;
-            int nStatusExpired = 0;
+            int nAccessLevel = 0;
+            int nSessionTimeout = 0;
 
             blSuccess = roJson.clientLogin(ref nStatusLoggedInUser,
                                             "PANELSVC",
                                             szPassword,
-                                            ref nStatusPasswordChng,
-                                            ref nStatusExpired);
+                                            ref nAccessLevel,
+                                            ref nSessionTimeout);
             if (!blSuccess)
             {
                 return false;
@@ -2211,15 +2211,15 @@ namespace AlarmPanelNamespace
         {
             bool blSuccess = false;
 
-            string[] strIp = new string[2];
+            string[] strProps = new string[2];
             string szTempVal = "";
 
-            if (strIp != null)
+            if (strProps != null)
             {
-                strIp[0] = m_strAPCtrlName + ":" + m_strAPCellName + ":7090";
-                strIp[1] = m_strAPCtrlName + ":" + m_strAPCellName + ":7091";
+                strProps[0] = m_strAPCtrlName + ":" + m_strAPCellName + ":7090";
+                strProps[1] = m_strAPCtrlName + ":" + m_strAPCellName + ":7091";
 
-                List<PropValuePair> lstPair = roJson.getConfigValues(strIp);
+                List<PropValuePair> lstPair = roJson.getConfigValues(strProps);
 
                 if (lstPair != null && lstPair.Count > 0)
                 {
@@ -2253,7 +2253,7 @@ namespace AlarmPanelNamespace
                     blSuccess = true;
 
                 }
-                strIp = null;
+                strProps = null;
                 if (lstPair != null)
                 {
                     lstPair.Clear();
@@ -2409,14 +2409,14 @@ namespace AlarmPanelNamespace
 
             int nStatusLoggedInUser = 0;
             string szPassword = Utils.CalculateSalPassword();
-            int nStatusPasswordChng = 0;
-            int nStatusExpired = 0;
+            int nAccessLevel = 0;
+            int nSessionTimeout = 0;
 
             blSuccess = roJson.clientLogin(ref nStatusLoggedInUser,
                                             "PANELSVC",
                                             szPassword,
-                                            ref nStatusPasswordChng,
-                                            ref nStatusExpired);
+                                            ref nAccessLevel,
+                                            ref nSessionTimeout);
             if (!blSuccess)
             {
                 return false;
@@ -3060,12 +3060,12 @@ namespace AlarmPanelNamespace
                 {
                     // Compare with local time.
                     SYSTEMTIME stLocalTime = new SYSTEMTIME();
-                    int nEthHour = 0;
+                    int nDataHour = 0;
                     int nPos = 0;
                     int nDataMin = 0;
                     int nDataTime = 0;
                     int nLocalTime = 0;
-                    string szWatDa = m_lstNewAdvisories[0].m_strTimestamp;
+                    string szTimeStamp = m_lstNewAdvisories[0].m_strTimestamp;
 
                     GetLocalTime(ref stLocalTime);
 
@@ -3076,32 +3076,32 @@ namespace AlarmPanelNamespace
                         // 12-hour to 24-hour. Example: "03:07:15 PM" gives 15*60+7 = 907. Against
                         // a local 15:00 (900) the difference is 7, which is more than 5, so a time
                         // sync is requested.
-                        nEthHour = nPos = szWatDa.IndexOf(':');
-                        string szTime = szWatDa.Substring(nEthHour - 2, 2);
-                        nEthHour = int.Parse(szTime);
+                        nDataHour = nPos = szTimeStamp.IndexOf(':');
+                        string szTime = szTimeStamp.Substring(nDataHour - 2, 2);
+                        nDataHour = int.Parse(szTime);
 
                         // This test is for any 'A' or 'P' anywhere in the string, not only in a
                         // suffix.
-                        if (szWatDa.IndexOf('A') != -1)
+                        if (szTimeStamp.IndexOf('A') != -1)
                         {
-                            if (nEthHour == 12)
+                            if (nDataHour == 12)
                             {
-                                nEthHour = 0;
+                                nDataHour = 0;
                             }
                         }
 
-                        if (szWatDa.IndexOf('P') != -1)
+                        if (szTimeStamp.IndexOf('P') != -1)
                         {
-                            if (nEthHour < 12)
+                            if (nDataHour < 12)
                             {
-                                nEthHour += 12;
+                                nDataHour += 12;
                             }
                         }
 
-                        szTime = szWatDa.Substring(nPos + 1, 2);
+                        szTime = szTimeStamp.Substring(nPos + 1, 2);
                         nDataMin = int.Parse(szTime);
 
-                        nDataTime = (nEthHour * 60) + nDataMin;
+                        nDataTime = (nDataHour * 60) + nDataMin;
 
                         nLocalTime = (stLocalTime.wHour * 60) + stLocalTime.wMinute;
 
@@ -3120,7 +3120,7 @@ namespace AlarmPanelNamespace
             foreach (Advisory stAdv in m_lstNewAdvisories)
             {
 
-                bool blAlarmPanelPresence = false;
+                bool blFilteredOut = false;
 
                 Monitor.Enter(m_lstDataPointers);
                 // With filtering on and pointers loaded, an advisory is kept only if its source
@@ -3129,20 +3129,20 @@ namespace AlarmPanelNamespace
                 if (m_oAlarmPanelConfig.blFilterAdvisories &&
                     (m_lstDataPointers != null) && (m_lstDataPointers.Count > 0))
                 {
-                    blAlarmPanelPresence = true;
+                    blFilteredOut = true;
 
                     foreach (DataPoint pDataPoint in m_lstDataPointers)
                     {
                         if (pDataPoint.m_strExpDataPointer == stAdv.m_strSource)
                         {
-                            blAlarmPanelPresence = false;
+                            blFilteredOut = false;
                             break;
                         }
                     }
                 }
                 Monitor.Exit(m_lstDataPointers);
 
-                if (!blAlarmPanelPresence)
+                if (!blFilteredOut)
                 {
                     if (m_oAlarmPanelConfig.blShowNotices || !stAdv.m_bNotice)
                     {

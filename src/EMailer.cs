@@ -109,17 +109,17 @@ namespace AlarmPanelNamespace
 			}
 
 			Dictionary<uint, EventAdvisory>.Enumerator emailEvents = m_AdvEvents.GetEnumerator();
-			bool blIsRtn;
+			bool blIsRetry;
 
 			while (emailEvents.MoveNext())
 			{
 				// The retry state is read before IsExpired, because the first expiry changes the
 				// state to RetryTiming; this keeps the first mail from being tagged "Retry".
-				blIsRtn = (emailEvents.Current).Value.IsInRetry();
+				blIsRetry = (emailEvents.Current).Value.IsInRetry();
 
 				if (emailEvents.Current.Value.IsExpired(uiWhenToSendEmail, uiRetryEmailAfter))
 				{
-					SendAdvisory(ref emailEvents.Current.Value.a, blDayTime, (blIsRtn) ? "Retry" : "");
+					SendAdvisory(ref emailEvents.Current.Value.a, blDayTime, (blIsRetry) ? "Retry" : "");
 				}
 			}
 		}

@@ -269,8 +269,8 @@ namespace AlarmPanelNamespace
         {
             try
             {
-                int iPortNumber = int.Parse(tbxAlarmPollRate.Text);
-                if ( iPortNumber < 5 ) tbxAlarmPollRate.Text = "5";
+                int iPollRate = int.Parse(tbxAlarmPollRate.Text);
+                if ( iPollRate < 5 ) tbxAlarmPollRate.Text = "5";
             }
             catch
             {
@@ -286,8 +286,8 @@ namespace AlarmPanelNamespace
         {
             try
             {
-                int iPortNumber = int.Parse(tbxAlarmPollRate.Text);
-                if ( iPortNumber < 5 ) 
+                int iPollRate = int.Parse(tbxAlarmPollRate.Text);
+                if ( iPollRate < 5 ) 
                 {
                     tbxAlarmPollRate.BackColor = Color.LightPink;
                     btnOK.Enabled = false;
