@@ -918,7 +918,7 @@ namespace AlarmPanelNamespace
                 outBuffer[1] = 5;       // number of data bytes
                 outBuffer[2] = MSG_TYPE_COMMS_LOSS_DELAY;
                 outBuffer[3] = 0;       // MSB count would alway be zero
-                outBuffer[4] = (byte)m_bCommLossWDDelay;        // LSB count of the data
+                outBuffer[4] = m_bCommLossWDDelay;        // LSB count of the data
                 SendBuffer(ref outBuffer);
 
                 outBuffer = null;
@@ -934,7 +934,7 @@ namespace AlarmPanelNamespace
                 outBuffer[1] = 5;       // number of data bytes
                 outBuffer[2] = MSG_TYPE_INITIAL_DELAY;
                 outBuffer[3] = 0;       // MSB count would alway be zero
-                outBuffer[4] = (byte)m_bInitialWDDelay;    // LSB count of the data
+                outBuffer[4] = m_bInitialWDDelay;    // LSB count of the data
                 SendBuffer(ref outBuffer);
 
                 outBuffer = null;
@@ -1867,7 +1867,7 @@ namespace AlarmPanelNamespace
             {
                 List<PointValue> lstValues = null;
 
-                astrPoints[0] = m_szPanelInstanceIdPtr + ":" + ((uint)1).ToString();
+                astrPoints[0] = m_szPanelInstanceIdPtr + ":" + "1";
 
                 lstValues = roJson.getPointValues(astrPoints);
 
@@ -2066,8 +2066,6 @@ namespace AlarmPanelNamespace
 
                     newPair = new PropValuePair();
 
-                    newPair = new PropValuePair();
-
                     newPair.m_strProp = szCtrl + ":" + 7001;
                     switch (m_eAudAlmSel)
                     {
@@ -2100,9 +2098,9 @@ namespace AlarmPanelNamespace
 
                     // Snooze seconds are sent as hours:minutes, with minutes not zero-padded.
                     // Example: 5400 becomes "1:30".
-                    uiHour = (uint)(m_oAlarmPanelConfig.unSnoozeDelay / 3600);
+                    uiHour = m_oAlarmPanelConfig.unSnoozeDelay / 3600;
 
-                    uiMin = (uint)((m_oAlarmPanelConfig.unSnoozeDelay - (uiHour * 3600)) / 60);
+                    uiMin = (m_oAlarmPanelConfig.unSnoozeDelay - (uiHour * 3600)) / 60;
                     newPair.m_strValue = uiHour.ToString() + ":" + uiMin.ToString();
 
                     lstPair.Add(newPair);
@@ -2434,8 +2432,6 @@ namespace AlarmPanelNamespace
                 string szPoint = m_strAPCtrlName + ":" + m_strAPCellName;
                 PropValuePair newPair = new PropValuePair();
 
-                newPair = new PropValuePair();
-
                 newPair.m_strProp = szPoint + ":" + 5022;
                 newPair.m_strValue = stVersion.m_Major.ToString();
 
@@ -2656,9 +2652,9 @@ namespace AlarmPanelNamespace
         {
             for (int i = 0; i < 2; i++)
             {
-                SetBuzzerState(!false);
+                SetBuzzerState(true);
                 Thread.Sleep(30);
-                SetBuzzerState(!true);
+                SetBuzzerState(false);
                 Thread.Sleep(40);
             }
 
@@ -2671,14 +2667,14 @@ namespace AlarmPanelNamespace
                     if (m_oAlarmPanelConfig.blAudibleAlarmEnable && m_blAlarmActive && !m_blSnoozeActive && (m_eAudAlmSel == AudibleAlarmSelect.Internal))
                     {
                         int n = (int)Math.Min(Math.Max(m_oAlarmPanelConfig.uiAlarmVolume, 1u), 10u) - 1;
-                        SetBuzzerState(!false);
+                        SetBuzzerState(true);
                         Thread.Sleep(astSleepTimes[n, 0]);
-                        SetBuzzerState(!true);
+                        SetBuzzerState(false);
                         Thread.Sleep(astSleepTimes[n, 1]);
                     }
                     else
                     {
-                        SetBuzzerState(!true);
+                        SetBuzzerState(false);
                         Thread.Sleep(1000);
                     }
 
@@ -3506,7 +3502,7 @@ namespace AlarmPanelNamespace
 
                         for (int nRawIdx = 0; nRawIdx < m_lstDataPointers.Count; nRawIdx++)
                         {
-                            int nCurVal = (int)m_lstDataPointers[nRawIdx].m_stCurrentValue.m_nStatus;
+                            int nCurVal = m_lstDataPointers[nRawIdx].m_stCurrentValue.m_nStatus;
 
                             if (nCurVal == 1 || nCurVal == 2)
                             {
@@ -3548,7 +3544,6 @@ namespace AlarmPanelNamespace
                                 ListViewItem oItem = new ListViewItem(lstTempPtr[nIdx].m_strExpDataPointer);
                                 oItem.Tag = lstTempPtr[nIdx];
 
-                                DataPoint oTag = (DataPoint)oItem.Tag;
                                 lstViewPointStatus.Items.Add(oItem);
                             }
                         }
@@ -3556,17 +3551,16 @@ namespace AlarmPanelNamespace
 
                     if (lstTempPtr != null)
                     {
-                        for (int nIdx = 0, nPage = 1; nIdx < lstViewPointStatus.Items.Count; nIdx++, nPage++)
+                        for (int nIdx = 0; nIdx < lstViewPointStatus.Items.Count; nIdx++)
                         {
-                            string szStatName = "";
-                            szStatName = lstTempPtr[nIdx].m_strDescription;
+                            string szStatName = lstTempPtr[nIdx].m_strDescription;
                             if (szStatName.Length == 0 && lstTempPtr[nIdx].m_strExpDataPointer != null)
                             {
 
                                 szStatName = lstTempPtr[nIdx].m_strExpDataPointer.Trim();
                                 Utils.RemoveColons(ref szStatName);
                             }
-                            lstViewPointStatus.Items[nIdx].Text = (szStatName.Length > 0) ? szStatName.ToString() : "---";
+                            lstViewPointStatus.Items[nIdx].Text = (szStatName.Length > 0) ? szStatName : "---";
                             lstViewPointStatus.Items[nIdx].Tag = lstTempPtr[nIdx];
 
                             szStatName = lstTempPtr[nIdx].m_stCurrentValue.m_strValue.Trim();

@@ -90,8 +90,6 @@ namespace AlarmPanelNamespace
 
 			// when emails are generated and timed out, this function is resonsible for the smtp calls
 
-			DateTime now = DateTime.Now;
-
 			uint uiWhenToSendEmail = 0;
 
 			uint uiRetryEmailAfter = 0;
@@ -115,7 +113,7 @@ namespace AlarmPanelNamespace
 			{
 				// The retry state is read before IsExpired, because the first expiry changes the
 				// state to RetryTiming; this keeps the first mail from being tagged "Retry".
-				blIsRetry = (emailEvents.Current).Value.IsInRetry();
+				blIsRetry = emailEvents.Current.Value.IsInRetry();
 
 				if (emailEvents.Current.Value.IsExpired(uiWhenToSendEmail, uiRetryEmailAfter))
 				{

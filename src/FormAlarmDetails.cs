@@ -292,7 +292,7 @@ namespace AlarmPanelNamespace
 				{
 					m_oUserLoginDialog.Location = this.Location;
 					m_oUserLoginDialog.parFormCallback = m_parent;
-					DialogResult dr = m_oUserLoginDialog.ShowDialog(); 
+					m_oUserLoginDialog.ShowDialog();
 					// The modal login may have taken most of the timeout, so the countdown
 					// restarts from the full value.
 					m_CloseTimer = m_CloseDlgTimeout;
@@ -346,7 +346,6 @@ namespace AlarmPanelNamespace
 
 					dlgMsgBox.Message = "Your access level is insufficient for the requested action.\r\n\r\nError: Access Denied";
 					dlgMsgBox.ShowDialog();
-					DialogResult a = dlgMsgBox.DialogResult;
 
 					TopMost = true;
 					Show();
@@ -364,7 +363,6 @@ namespace AlarmPanelNamespace
 
 					dlgMsgBox.Message = "No Response from Controller";
 					dlgMsgBox.ShowDialog();
-					DialogResult a = dlgMsgBox.DialogResult;
 
 					m_CloseTimer = m_CloseDlgTimeout;
 					tmrClose.Enabled = true;

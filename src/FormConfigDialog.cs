@@ -106,17 +106,17 @@ namespace AlarmPanelNamespace
             this.tbxE2IPPort.Text       = oConfigData.iPort.ToString();
             // bAudibleAlarmSelect must be 0 to 2, the indexes of None, External and Internal, or
             // setting SelectedIndex throws.
-            this.cbAudibleAlarmSel.SelectedIndex = (int)oConfigData.bAudibleAlarmSelect;
+            this.cbAudibleAlarmSel.SelectedIndex = oConfigData.bAudibleAlarmSelect;
             // The stored delay is in seconds and is shown in whole minutes, so any remainder is
             // dropped: 1830 seconds shows as 30 and is saved back as 1800 on OK.
-            this.tbxSnoozeDelay.Text    = ((uint)(oConfigData.unSnoozeDelay / 60)).ToString();
+            this.tbxSnoozeDelay.Text    = (oConfigData.unSnoozeDelay / 60).ToString();
             this.cbxShowRTNs.Checked    = oConfigData.blShowRTNs;
             this.tbxMinAlarmPriority.Text = oConfigData.iPriorityFilter.ToString();
             this.tbxAlarmPollRate.Text  = oConfigData.unE2PollRate.ToString();
             this.cbxShowNotices.Checked = oConfigData.blShowNotices;
             // unUnitNumber must lie within the control's range of 1 to 32, or assigning Value
             // throws.
-            this.nudAlarmPanelNumber.Value = (decimal)oConfigData.unUnitNumber;
+            this.nudAlarmPanelNumber.Value = oConfigData.unUnitNumber;
             this.cbxUseExtSer.Checked   = oConfigData.blUseExtSerBoard;
             this.cbxShowReset.Checked   = oConfigData.blShowResets;
             this.cbxFilterAdvisories.Checked= oConfigData.blFilterAdvisories;
@@ -157,7 +157,7 @@ namespace AlarmPanelNamespace
                 // The box holds minutes but the stored delay is in seconds, e.g. "30" becomes
                 // 1800. Any text uint.Parse rejects, such as an empty box or a negative number,
                 // falls back to 1800 seconds.
-                try { oConfigData.unSnoozeDelay     = (uint)(uint.Parse(tbxSnoozeDelay.Text)) * 60; }
+                try { oConfigData.unSnoozeDelay     = uint.Parse(tbxSnoozeDelay.Text) * 60; }
                     catch { oConfigData.unSnoozeDelay = 1800; }
                 oConfigData.blShowRTNs              = cbxShowRTNs.Checked;
                 oConfigData.blShowResets            = cbxShowReset.Checked;
@@ -315,7 +315,7 @@ namespace AlarmPanelNamespace
         {
             try
             {
-                int iPortNumber = int.Parse(tbxSnoozeDelay.Text);
+                int.Parse(tbxSnoozeDelay.Text);
                 tbxSnoozeDelay.BackColor = SystemColors.Window;
                 btnOK.Enabled = true;
             }
@@ -331,7 +331,7 @@ namespace AlarmPanelNamespace
         {
             try
             {
-                int iPortNumber = int.Parse(tbxMinAlarmPriority.Text);
+                int.Parse(tbxMinAlarmPriority.Text);
                 tbxMinAlarmPriority.BackColor = SystemColors.Window;
                 btnOK.Enabled = true;
             }
