@@ -915,8 +915,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 5;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_COMMS_LOSS_DELAY;
+                outBuffer[COUNT_BYTE] = 5;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_COMMS_LOSS_DELAY;
                 outBuffer[3] = 0;       // MSB count would alway be zero
                 outBuffer[4] = m_bCommLossWDDelay;        // LSB count of the data
                 SendBuffer(ref outBuffer);
@@ -931,8 +931,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 5;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_INITIAL_DELAY;
+                outBuffer[COUNT_BYTE] = 5;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_INITIAL_DELAY;
                 outBuffer[3] = 0;       // MSB count would alway be zero
                 outBuffer[4] = m_bInitialWDDelay;    // LSB count of the data
                 SendBuffer(ref outBuffer);
@@ -963,8 +963,8 @@ namespace AlarmPanelNamespace
                 }
 
                 outBuffer[0] = STX;
-                outBuffer[1] = 4;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_RELAY;
+                outBuffer[COUNT_BYTE] = 4;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_RELAY;
                 outBuffer[3] = bRelaysValue;
 
                 SendBuffer(ref outBuffer);
@@ -980,8 +980,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 3;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_READ_VER;
+                outBuffer[COUNT_BYTE] = 3;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_READ_VER;
 
                 SendBuffer(ref outBuffer);
 
@@ -996,8 +996,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 3;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_READ_TYPE;
+                outBuffer[COUNT_BYTE] = 3;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_READ_TYPE;
 
                 SendBuffer(ref outBuffer);
 
@@ -1012,8 +1012,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 3;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_READ_BOOT_CODE;
+                outBuffer[COUNT_BYTE] = 3;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_READ_BOOT_CODE;
 
                 SendBuffer(ref outBuffer);
 
@@ -1028,8 +1028,8 @@ namespace AlarmPanelNamespace
             if (outBuffer != null)
             {
                 outBuffer[0] = STX;
-                outBuffer[1] = 3;       // number of data bytes
-                outBuffer[2] = MSG_TYPE_PWR_CYCLE;
+                outBuffer[COUNT_BYTE] = 3;       // number of data bytes
+                outBuffer[COMMAND_BYTE] = MSG_TYPE_PWR_CYCLE;
 
                 SendBuffer(ref outBuffer);
 
